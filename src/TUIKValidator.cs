@@ -96,14 +96,14 @@ namespace TuikSch
 
 			    // When the value is missing, the path stays empty.
 			    if( netsiskey.GetValue("ProgramDizini")  !=null)	
-				netsispath =  netsiskey.GetValue("ProgramDizini").ToString() + "\\TUIK";
+				netsispath = Path.Combine(netsiskey.GetValue("ProgramDizini").ToString(), "TUIK");
 				else
 				netsispath = "";
 				
 				
 				
-				Uri xmluri = new Uri("file:\\\\"+netsispath+"\\\\tuik_evt_yshi.sch");
-				Uri xsluri = new Uri("file:\\\\" + netsispath+"\\\\iso_svrl_for_xslt2.xsl");
+				Uri xmluri = new Uri(Path.Combine(netsispath, "tuik_evt_yshi.sch"));
+				Uri xsluri = new Uri(Path.Combine(netsispath, "iso_svrl_for_xslt2.xsl"));
 				
 				
                 // The rule file is compiled into a stylesheet first, and that stylesheet is then
