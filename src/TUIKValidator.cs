@@ -99,6 +99,7 @@ namespace TuikSch
 				netsispath = Path.Combine(netsiskey.GetValue("ProgramDizini").ToString(), "TUIK");
 				else
 				netsispath = "";
+				netsiskey.Close();
 				
 				
 				
