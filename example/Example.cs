@@ -10,7 +10,7 @@ namespace Example
     {
         public static void Install(string folder)
         {
-            string key = Environment.Is64BitOperatingSystem ? @"Software\\Wow6432Node\\Netsis\\8.0\\Ticari" : @"Software\\Netsis\\8.0\\Ticari";
+            string key = Environment.Is64BitOperatingSystem ? @"Software\Wow6432Node\Netsis\8.0\Ticari" : @"Software\Netsis\8.0\Ticari";
             using (RegistryKey host = Registry.LocalMachine.CreateSubKey(key))
             {
                 host.SetValue("ProgramDizini", folder);

@@ -86,11 +86,11 @@ namespace TuikSch
 			    {
 					// On a 64-bit system, the settings of 32-bit programs are stored under
 					// Wow6432Node.
-					netsiskey = Registry.LocalMachine.OpenSubKey(@"Software\\Wow6432Node\\Netsis\\8.0\\Ticari");
+					netsiskey = Registry.LocalMachine.OpenSubKey(@"Software\Wow6432Node\Netsis\8.0\Ticari");
 			    }
 			    else
 			    {
-					 netsiskey = Registry.LocalMachine.OpenSubKey(@"Software\\Netsis\\8.0\\Ticari");
+					 netsiskey = Registry.LocalMachine.OpenSubKey(@"Software\Netsis\8.0\Ticari");
 			    }
 
 
@@ -112,7 +112,7 @@ namespace TuikSch
                 using (Stream xsl = Transform(xmluri, xsluri))
                 {
                     
-                   	using (var file = new FileStream(xmlPath + "\\\\2015_TUIK_Anket_Formu_test_utf_v.xml", FileMode.Open, FileAccess.Read, FileShare.Read))
+                   	using (var file = new FileStream(xmlPath + "\\2015_TUIK_Anket_Formu_test_utf_v.xml", FileMode.Open, FileAccess.Read, FileShare.Read))
 					{
 						// process file stream
 						using (Stream result = Transform(file, xsl))
@@ -136,7 +136,7 @@ namespace TuikSch
 							{
 								// The report is written only on failure and overwrites any earlier
 								// results.xml.
-								System.IO.File.WriteAllText(xmlPath + "\\\\results.xml", strresult);
+								System.IO.File.WriteAllText(xmlPath + "\\results.xml", strresult);
 								return "nok" + strcounter;
 							}
 				
