@@ -80,9 +80,8 @@ namespace TuikSch
              	
 				string netsispath;
 
-				bool is64BitOperatingSystem = Environment.Is64BitOperatingSystem;
 				RegistryKey netsiskey;
-				if(is64BitOperatingSystem)
+				if(Environment.Is64BitOperatingSystem)
 			    {
 					// On a 64-bit system, the settings of 32-bit programs are stored under
 					// Wow6432Node.
@@ -125,7 +124,6 @@ namespace TuikSch
 							// report, not a count of failures. An offset of 1532 returns
 							// "nok1532".
 							int idx = strresult.IndexOf("failed-assert");
-						 	string strcounter = Convert.ToString(idx) ;
 						 
 							if (idx == -1)
 							{
@@ -136,8 +134,8 @@ namespace TuikSch
 							{
 								// The report is written only on failure and overwrites any earlier
 								// results.xml.
-								System.IO.File.WriteAllText(xmlPath + "\\results.xml", strresult);
-								return "nok" + strcounter;
+								File.WriteAllText(xmlPath + "\\results.xml", strresult);
+								return "nok" + idx;
 							}
 				
 						}
