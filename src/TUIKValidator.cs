@@ -71,7 +71,7 @@ namespace TuikSch
         
 
 
-        public string tuikvalidate(string xmlPath)
+        public string tuikvalidate(string folder)
         {
          
             try
@@ -111,7 +111,7 @@ namespace TuikSch
                 using (Stream xsl = Transform(xmluri, xsluri))
                 {
                     
-                   	using (var file = new FileStream(xmlPath + "\\2015_TUIK_Anket_Formu_test_utf_v.xml", FileMode.Open, FileAccess.Read, FileShare.Read))
+                   	using (var file = new FileStream(folder + "\\2015_TUIK_Anket_Formu_test_utf_v.xml", FileMode.Open, FileAccess.Read, FileShare.Read))
 					{
 						// process file stream
 						using (Stream result = Transform(file, xsl))
@@ -134,7 +134,7 @@ namespace TuikSch
 							{
 								// The report is written only on failure and overwrites any earlier
 								// results.xml.
-								File.WriteAllText(xmlPath + "\\results.xml", strresult);
+								File.WriteAllText(folder + "\\results.xml", strresult);
 								return "nok" + idx;
 							}
 				
